@@ -1,0 +1,19 @@
+namespace QUANOVAN.Soldario.AF.WinForms
+{
+  /// <summary>
+  /// Contract for showing text, lists and key/value tables to the user.
+  /// </summary>
+  public interface IMessageBoxService
+  {
+    void Show(string pValue, string pCaption);
+    void Show(string pValue);
+
+    void ShowArray(object[] pArr);
+    void ShowList(System.Collections.IList pList);
+    void ShowDictionary(System.Collections.IDictionary pDictionary);
+    /// <summary>
+    /// len1 and len2 are column widths for key and value; negative means left-aligned.
+    /// </summary>
+    void ShowDictionary(System.Collections.IDictionary pDictionary, int len1, int len2);
+  }
+}

@@ -4,13 +4,6 @@ using System.Windows.Forms;
 namespace QUANOVAN.Soldario.AF.WinForms
 {
 	/// <summary>
-	/// Both handlers receive the command itself, so one method can serve several commands by
-	/// checking CommandKey.
-	/// </summary>
-	public delegate void CommandExecuteHandler(UICommand pCommand);
-	public delegate void CommandUpdateHandler(UICommand pCommand);
-
-	/// <summary>
 	/// GUIから呼ぶコマンド
 	/// </summary>
 	public class UICommand : IUICommand
@@ -22,6 +15,12 @@ namespace QUANOVAN.Soldario.AF.WinForms
 		private ToolStripMenuItem			m_menuItem;
 		private ToolStripButton				m_tbButton;
 		private Control						m_Button;										// Form上に置くボタン用
+		private UICommandService			m_Service;										// 登録したサービス(実行前ハンドラ用)
+		
+		/// <summary>
+		/// A handler that the command service runs before any command's own execute handlers.
+		/// </summary>
+		public delegate void ExecuteHandler(UICommand pCommand);
 		
 		// Expose these delegates.
 		// Callers can register their callbacks for "update" and "execute".
@@ -97,6 +96,8 @@ namespace QUANOVAN.Soldario.AF.WinForms
 		
 		public string CommandKey { get { return m_commandKey; } }
 		
+		internal UICommandService Service { set { m_Service = value; } }
+		
 		public bool Enabled
 		{
 			get { return m_bEnabled; }
@@ -150,6 +151,7 @@ namespace QUANOVAN.Soldario.AF.WinForms
 		/// </summary>
 		public void OnExecute()
 		{
+			if (m_Service != null) m_Service.OnExecuteBefore(this);
 			if (m_ExecuteHandler != null) {m_ExecuteHandler(this);}			// Invoke 実際の画面の表示状態更新処理を呼ぶ
 		}
 		

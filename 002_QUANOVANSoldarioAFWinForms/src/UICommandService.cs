@@ -19,6 +19,22 @@ namespace QUANOVAN.Soldario.AF.WinForms
 		{
 			// Dictionary.Add throws on a duplicate command key.
 			mCommands.Add(pCommand.CommandKey, pCommand);
+			pCommand.Service = this;
+		}
+		
+		/// <summary>
+		/// The handler runs before the execute handlers of every command of this service, whichever
+		/// invoker fires the command.
+		/// </summary>
+		public void AddExecuteBeforeHandler(UICommand.ExecuteHandler pHandler)
+		{
+			mExecuteBeforeHandler += pHandler;
+		}
+		
+		internal void OnExecuteBefore(UICommand pCommand)
+		{
+			if (mExecuteBeforeHandler != null)
+				mExecuteBeforeHandler(pCommand);
 		}
 		
 		public void AddCommand(string pCommandName, CommandExecuteHandler pExecuteHandler, CommandUpdateHandler pUpdateHandler)
@@ -77,5 +93,6 @@ namespace QUANOVAN.Soldario.AF.WinForms
 
 		// =====	非公開定義
 		private readonly Dictionary<string,UICommand> mCommands = new Dictionary<string,UICommand>();
+		private UICommand.ExecuteHandler mExecuteBeforeHandler;
 	}
 }

@@ -1,0 +1,35 @@
+using System;
+using System.Windows.Forms;
+
+namespace QUANOVAN.Soldario.WinForms {
+  /// <summary>
+  /// Runs a method on the thread that owns a control: Invoke waits for it, BeginInvoke only posts
+  /// it. With no control the method runs at once on the caller's thread; a control whose window
+  /// is gone or not yet made can take no posts, so BeginInvoke then drops the call.
+  /// </summary>
+  public static class ControlFns {
+    public static object Invoke(Control pControl, Delegate pMethod, params object[] pArgs) {
+      if (pControl != null && pControl.InvokeRequired)
+        return pControl.Invoke(pMethod, pArgs);
+      return pMethod.DynamicInvoke(pArgs);
+    }
+
+    public static void Invoke<T>(Control pControl, Action<T> pMethod, T pArg) {
+      Invoke(pControl, (Delegate)pMethod, pArg);
+    }
+
+    public static void BeginInvoke(Control pControl, Delegate pMethod, params object[] pArgs) {
+      if (pControl == null) {
+        pMethod.DynamicInvoke(pArgs);
+        return;
+      }
+      if (pControl.IsDisposed || !pControl.IsHandleCreated)
+        return;
+      pControl.BeginInvoke(pMethod, pArgs);
+    }
+
+    public static void BeginInvoke<T>(Control pControl, Action<T> pMethod, T pArg) {
+      BeginInvoke(pControl, (Delegate)pMethod, pArg);
+    }
+  }
+}

@@ -434,7 +434,7 @@ namespace QUANOVAN.Soldario.TmsClient.Wraps
             return tmcDecodeTcError((ushort)tmCmdRc);
         }
         
-        public static void TmcGetLastErrorText(int cid, out string text)
+        public static void TmcGetLastErrorText(int cid, ref string text)
         {
             text = null;
             IntPtr[] pp = {IntPtr.Zero};
@@ -461,7 +461,7 @@ namespace QUANOVAN.Soldario.TmsClient.Wraps
         {
             var bfr = new StringBuilder(100);
             // A nonzero status means an error and gives null.
-            return tmcGetObjectName(cid, object_type, Ch, RTU, Point, bfr, 100) == 0 ? null : bfr.ToString();
+            return tmcGetObjectName(cid, object_type, Ch, RTU, Point, bfr, 100) != 0 ? null : bfr.ToString();
         }
 
         public static void RegEvent(int cid, TEvent tmEvent)

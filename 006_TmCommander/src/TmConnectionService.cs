@@ -56,7 +56,7 @@ namespace TmCommander {
 
             _connection = new TmsConnection() {
                 Pipe = lSettings.TmsConnectionString,
-                User = lSettings.TmsConnectionInfo,
+                User = lSettings.CfsUserName,
             };
 
         }

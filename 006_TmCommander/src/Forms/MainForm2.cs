@@ -106,7 +106,7 @@ namespace TmCommander.Forms
 			}
 			else
 			{
-				DetailGrid_Build();
+				DetailGrid_Build(itemsGridView);
 				UpdateUi_items();
 				// The item list is display only, so the binding source does not add rows.
 				itemsBindingSource.AllowNew = false;
@@ -624,10 +624,8 @@ namespace TmCommander.Forms
 		{
 		}
 
-		void DetailGrid_Build()
+		internal static void DetailGrid_Build(DataGridView grid)
 		{
-			DataGridView grid = itemsGridView;
-
 			grid.AutoGenerateColumns = false;
 
 			QUANOVAN.Soldario.WinForms.GridFns.StyleGridToAlternatingRows(grid);
@@ -719,16 +717,14 @@ namespace TmCommander.Forms
 			gridColumn.Width = 110;
 			grid.Columns.Add(gridColumn);
 
-			DetailGrid_AddCommandButton();
+			DetailGrid_AddCommandButton(grid);
 
 			grid.CellFormatting += new DataGridViewCellFormattingEventHandler(DetailGrid_CellFormatting);
 			grid.CellContentClick += new DataGridViewCellEventHandler(DetailGrid_CellContentClick);
 		}
 
-		void DetailGrid_AddCommandButton()
+		static void DetailGrid_AddCommandButton(DataGridView grid)
 		{
-			DataGridView grid = itemsGridView;
-
 			var btnColumn = new DataGridViewButtonEhColumn();
 			btnColumn.ReadOnly = true;
 			btnColumn.Name = "CommandButton";
@@ -744,7 +740,7 @@ namespace TmCommander.Forms
 			grid.Columns.Add(btnColumn);
 		}
 
-		void DetailGrid_CellContentClick(object sender, DataGridViewCellEventArgs e)
+		static void DetailGrid_CellContentClick(object sender, DataGridViewCellEventArgs e)
 		{
 			if (e.RowIndex < 0 || e.ColumnIndex < 0)
 				return;
@@ -762,7 +758,7 @@ namespace TmCommander.Forms
 			}
 		}
 
-		void DetailGrid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
+		static void DetailGrid_CellFormatting(object sender, DataGridViewCellFormattingEventArgs e)
 		{
 			if (e.RowIndex < 0 || e.ColumnIndex < 0)
 				return;

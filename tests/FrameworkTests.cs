@@ -10,8 +10,13 @@ using Xunit;
 // The shells and services under test are process-wide singletons.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-public class FrameworkTests
+public class FrameworkTests : IDisposable
 {
+    public void Dispose()
+    {
+        ProgramFixture.RestoreSamples();
+    }
+
     [Fact]
     public void AppSettings_SavedAndLoadedBack_KeepsValuesAndReadsOneZeroBooleans()
     {

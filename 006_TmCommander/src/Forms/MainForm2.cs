@@ -86,6 +86,9 @@ namespace TmCommander.Forms
 			mShell.Job.NewFired += new EventHandler<EventArgs>(JobNewFired);
 
 			_MonitorBindingSource.DataSource = mShell.Monitor;
+			// Mono's simple bindings read their value only when bound, so the text boxes re-read
+			// it on every change of their source.
+			mShell.Monitor.PropertyChanged += (s, pe) => ReadBoundValues(checkedValueBox, textBox1);
 			_MainCollectionBindingSource.DataSource = mShell.RestrCollection;
 			_JobBindingSource.DataSource = mShell.Job;
 
@@ -206,6 +209,13 @@ namespace TmCommander.Forms
 			_MainDataGridView.Columns["JobChecked"].ReadOnly = !pIsChoiceMode;
 		}
 
+		static void ReadBoundValues(params Control[] pControls)
+		{
+			foreach (Control control in pControls)
+				foreach (Binding binding in control.DataBindings)
+					binding.ReadValue();
+		}
+
 		void JobNewFired(object sender, EventArgs e)
 		{
 			Job job = mShell.Job;
@@ -222,6 +232,7 @@ namespace TmCommander.Forms
 			// The stream grid binds to the "Streams" list of the current core, so the core must be
 			// added before the grid's DataSource is set.
 			_JobCoreBindingSource.Add(job.Core);
+			job.Core.PropertyChanged += (s, pe) => ReadBoundValues(_JobStartValueTextBox, _JobDescentTextBox, _JobDescentInPercTextBox);
 
 			_JobStreamCollectionBindingSource.DataMember = "Streams";
 			_JobStreamCollectionBindingSource.DataSource = _JobCoreBindingSource;
@@ -390,6 +401,16 @@ namespace TmCommander.Forms
 			if (columnName.Equals("DetailsButton"))
 			{
 				RestrDetailsForm.Show(restr);
+			}
+			else if (columnName.Equals("JobChecked"))
+			{
+				// Mono raises no CurrentCellDirtyStateChanged for a check box cell, so its click
+				// commits the tick as well.
+				grid.CommitEdit(DataGridViewDataErrorContexts.Commit);
+				if (mShell.CustomerCode == 1)
+				{
+					mShell.RestrCollection.CheckUnderJobs();
+				}
 			}
 		}
 

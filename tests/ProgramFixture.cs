@@ -174,9 +174,16 @@ public class ProgramFixture : IDisposable
             && LogFile.GetFiles().Any(f => File.ReadAllText(f).Contains("Мощность до")));
     }
 
+    /// <summary>
+    /// Back to no job, as JOB_NEW does once a job has finished.
+    /// </summary>
     public void NewJob()
     {
+        var core = Shell.Job.Core;
+        if (core != null)
+            WaitFor(() => core.ProcessStage != ProcessStage.Executing);
         Ui(() => Shell.UICommandService.TryExecute(UICommandNames.JOB_NEW));
+        Ui(() => Shell.RestrCollection.ClearListOfJob());
         Assert.Null(Shell.Job.Core);
     }
 }

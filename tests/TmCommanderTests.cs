@@ -193,12 +193,14 @@ public class TmCommanderTests
             Assert.StartsWith(Path.Combine(P.Shell.AppSettings.IsDummy ? "LogDummy" : "Log", ""), files[0].Substring(ProgramFixture.BaseDir.Length));
             Assert.Equal(lines, File.ReadAllLines(files[0]));
 
-            P.NewJob();
-            Assert.False(P.Shell.RestrCollection.ContainsListOfJob());
         }
         finally
         {
+            P.NewJob();
             P.SetDummy(false);
+        }
+        Assert.False(P.Shell.RestrCollection.ContainsListOfJob());
+        {
         }
     }
 
@@ -226,10 +228,10 @@ public class TmCommanderTests
             Assert.Equal(JobResult.Undefined, next.JobResult);
             Assert.All(core.Items.Where(i => i.RestrNum == 2), i => Assert.Equal(0, i.AttemptCount));
             Assert.Contains(P.Shell.Job.LogContent.Lines, l => l.Contains("Мощность до"));
-            P.NewJob();
         }
         finally
         {
+            P.NewJob();
             stuck.ObjectStateChanged -= keepOn;
             P.SetDummy(false);
         }

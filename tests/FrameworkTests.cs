@@ -102,7 +102,7 @@ public class FrameworkTests : IDisposable
     [Fact]
     public void SortableList_OrdersThroughPropComparer_NullsFirst()
     {
-        new AppShellWF();
+        if (AppShellWF.Instance == null) new AppShellWF();
         var lines = new TraceLineCollection();
         lines.AddLine(new TraceLine(1, new TraceLineSpec("b")));
         lines.AddLine(new TraceLine(2, new TraceLineSpec((string)null)));

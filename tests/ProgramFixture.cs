@@ -3,6 +3,8 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using QUANOVAN.Soldario.AF.Core;
+using QUANOVAN.Soldario.AF.WinForms;
 using QUANOVAN.TmCommander.Common;
 using TmCommander;
 using TmCommander.Forms;
@@ -28,6 +30,9 @@ public class ProgramFixture : IDisposable
         var ready = new ManualResetEvent(false);
         var thread = new Thread(() =>
         {
+            // As Program.Main does, errors of the window's events are caught and the loop goes on.
+            Application.SetUnhandledExceptionMode(UnhandledExceptionMode.CatchException);
+            Application.ThreadException += (s, e) => Console.WriteLine(e.Exception);
             Shell = new AppShell();
             Shell.AddServices();
             AnswerGraphicChoice(0);
@@ -43,9 +48,22 @@ public class ProgramFixture : IDisposable
         WaitFor(() => Shell.Monitor.Power.HasValue);
     }
 
+    /// <summary>
+    /// The window closes as the user closes it; tests that run later find no shell.
+    /// </summary>
     public void Dispose()
     {
         Ui(() => Form.Close());
+        SetCurrentShell(null);
+    }
+
+    /// <summary>
+    /// Makes pShell the one the libraries reach through AppShellWF.Instance.
+    /// </summary>
+    public static void SetCurrentShell(AppShellWF pShell)
+    {
+        foreach (var type in new[] { typeof(AppShellWF), typeof(AppShellBase) })
+            type.GetField("msInstance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, pShell);
     }
 
     public static string BaseDir { get { return AppDomain.CurrentDomain.BaseDirectory; } }
@@ -171,7 +189,17 @@ public class ProgramFixture : IDisposable
     public void WaitForEnd(JobCore pCore)
     {
         WaitFor(() => pCore.ProcessStage == ProcessStage.Finished && LogFile.GetFiles() != null
-            && LogFile.GetFiles().Any(f => File.ReadAllText(f).Contains("Мощность до")));
+            && ReadShared(LogFile.GetFiles()[0]) == string.Join("", Shell.Job.LogContent.Lines.Select(l => l + Environment.NewLine)));
+    }
+
+    /// <summary>
+    /// Reads a file without keeping its writer out.
+    /// </summary>
+    public static string ReadShared(string pPath)
+    {
+        using (var stream = new FileStream(pPath, FileMode.Open, FileAccess.Read, FileShare.ReadWrite | FileShare.Delete))
+        using (var reader = new StreamReader(stream))
+            return reader.ReadToEnd();
     }
 
     /// <summary>

@@ -4,12 +4,13 @@ using System.Windows.Forms;
 namespace QUANOVAN.Soldario.WinForms {
   /// <summary>
   /// Runs a method on the thread that owns a control: Invoke waits for it, BeginInvoke only posts
-  /// it. With no control the method runs at once on the caller's thread; a control whose window
-  /// is gone or not yet made can take no posts, so BeginInvoke then drops the call.
+  /// it. With no control, or one whose window is gone or not yet made, no thread owns it: Invoke
+  /// then runs the method at once on the caller's thread, and BeginInvoke does so only when there
+  /// is no control at all, dropping the call otherwise.
   /// </summary>
   public static class ControlFns {
     public static object Invoke(Control pControl, Delegate pMethod, params object[] pArgs) {
-      if (pControl != null && pControl.InvokeRequired)
+      if (pControl != null && !pControl.IsDisposed && pControl.IsHandleCreated && pControl.InvokeRequired)
         return pControl.Invoke(pMethod, pArgs);
       return pMethod.DynamicInvoke(pArgs);
     }

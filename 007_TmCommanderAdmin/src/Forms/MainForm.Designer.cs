@@ -164,7 +164,6 @@ namespace TmCommanderAdmin.Forms {
       this._EditConfButton.TabIndex = 4;
       this._EditConfButton.Text = "Редактор";
       this._EditConfButton.UseVisualStyleBackColor = true;
-      this._EditConfButton.Visible = false;
       this._EditConfButton.Click += new System.EventHandler(this._EditConfButton_Click);
       // 
       // _ShowConfTxtButton

@@ -15,8 +15,12 @@ namespace QUANOVAN.Soldario.WinForms {
       return pMethod.DynamicInvoke(pArgs);
     }
 
+    /// <summary>
+    /// The typed forms call the method through its own type: Mono's DynamicInvoke would call a
+    /// delegate made from base.Method virtually, that is, the override again.
+    /// </summary>
     public static void Invoke<T>(Control pControl, Action<T> pMethod, T pArg) {
-      Invoke(pControl, (Delegate)pMethod, pArg);
+      Invoke(pControl, (MethodInvoker)(() => pMethod(pArg)));
     }
 
     public static void BeginInvoke(Control pControl, Delegate pMethod, params object[] pArgs) {
@@ -30,7 +34,7 @@ namespace QUANOVAN.Soldario.WinForms {
     }
 
     public static void BeginInvoke<T>(Control pControl, Action<T> pMethod, T pArg) {
-      BeginInvoke(pControl, (Delegate)pMethod, pArg);
+      BeginInvoke(pControl, (MethodInvoker)(() => pMethod(pArg)));
     }
   }
 }

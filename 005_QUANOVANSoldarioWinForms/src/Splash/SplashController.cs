@@ -200,6 +200,10 @@ namespace QUANOVAN.Soldario.WinForms.Splash
 
 		public void Dispose()
 		{
+			// The form fades out on its own thread, which paints the images until it ends.
+			var thread = _thread;
+			if (thread != null) thread.Join();
+
 			if (_isSelfImageService)
 			{
 				if (_imageService != null) { _imageService.Dispose(); _imageService = null; }

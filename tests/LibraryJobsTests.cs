@@ -1,0 +1,150 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using QUANOVAN.Soldario.AF.Core;
+using QUANOVAN.Soldario.AF.WinForms;
+using Xunit;
+
+/// <summary>
+/// The AF libraries' jobs that the example program shows, each with a shell of its own; the
+/// shell that was current before is put back afterwards.
+/// </summary>
+public class LibraryJobsTests : IDisposable
+{
+    private readonly AppShellWF mPrevious = AppShellWF.Instance;
+    private AppShellWF mShell;
+
+    public void Dispose()
+    {
+        ProgramFixture.SetCurrentShell(mPrevious);
+    }
+
+    private static AppSettingsBase Settings(AppType pType, string pXml)
+    {
+        var settings = new AppSettingsBase(pType, "example");
+        var doc = new XmlDocument();
+        doc.LoadXml(pXml);
+        settings.Load(doc);
+        return settings;
+    }
+
+    private TraceService NewTraceService(bool pDebugMode)
+    {
+        mShell = new AppShellWF();
+        mShell.Settings = Settings(AppType.UiApp, "<root><debugMode>" + (pDebugMode ? "1" : "0") + "</debugMode></root>");
+        mShell.TraceService = new TraceService();
+        return (TraceService)mShell.TraceService;
+    }
+
+    private static string[] Messages(TraceService pService)
+    {
+        return pService.Lines.Select(l => l.Message).ToArray();
+    }
+
+    [Fact]
+    public void Trace_FiltersByVerbosityDebugAndActiveMode()
+    {
+        var service = NewTraceService(false);
+        TraceLine line;
+        Assert.False(service.TryAddLine(out line, TraceLineSpec.NewInfo("info")));
+        Assert.Null(line);
+        Assert.NotNull(TraceFns.AddError("error"));
+        Assert.Null(TraceFns.AddLine(TraceCategory.Error, "verbose", 1, false));
+        Assert.Null(TraceFns.AddError_d("debug"));
+
+        service.Verbosity = 1;
+        Assert.NotNull(TraceFns.AddLine(TraceCategory.Error, "verbose", 1, false));
+        service.ActiveMode = true;
+        Assert.NotNull(TraceFns.AddWarning("warning"));
+        Assert.Equal(new[] { "error", "verbose", "warning" }, Messages(service));
+
+        service.ActiveMode = false;
+        Assert.Equal(new[] { "error", "verbose" }, Messages(service));
+
+        NewTraceService(true);
+        Assert.NotNull(TraceFns.AddError_d("debug"));
+    }
+
+    [Fact]
+    public void Trace_LineLimit_ClearsTheFullListForTheNextLine()
+    {
+        var service = NewTraceService(false);
+        for (int i = 1; i <= 700; i++)
+            TraceFns.AddError("line " + i);
+        Assert.Equal(700, service.Lines.Count);
+
+        var next = TraceFns.AddError("line 701");
+        Assert.Equal(new[] { "line 701" }, Messages(service));
+        Assert.Equal(701, next.LineNum);
+    }
+
+    [Fact]
+    public void TraceSpan_AddsATailLineLinkedToItsHead()
+    {
+        var service = NewTraceService(false);
+        using (TraceFns.NewSpan(new TraceLineSpec(TraceCategory.Error, "operation", 0, false)))
+            System.Threading.Thread.Sleep(50);
+
+        var head = service.Lines[0];
+        var tail = service.Lines[1];
+        Assert.Equal("operation", tail.Message);
+        Assert.Equal(TraceCategory.Error, tail.Category);
+        Assert.Equal(tail.LineNum, head.SpanTailLineNum);
+        Assert.Equal(head.LineNum, tail.SpanHeadLineNum);
+        Assert.Equal(head.Span, tail.Span);
+        Assert.True(tail.Span.TotalMilliseconds >= 50);
+
+        using (TraceFns.NewSpan(TraceLineSpec.NewInfo("filtered")))
+        {
+        }
+        Assert.Equal(2, service.Lines.Count);
+    }
+
+    [Fact]
+    public void Settings_WriteServerAndPipeBackIntoTheActiveConfig()
+    {
+        const string xml = "<root><tmServer configId='2'><config id='1' server='a' pipe='p1'/><config id='2' server='b' pipe='p2'/></tmServer></root>";
+        var settings = Settings(AppType.TmsTask, xml);
+        Assert.Null(settings.TmcPipeName);
+        settings.Setup4TmsTask("TMS");
+        var doc = new XmlDocument();
+        doc.LoadXml(xml);
+
+        settings.WriteDoc_TmConnectionString(doc);
+
+        Assert.Equal("a", doc.SelectSingleNode("/root/tmServer/config[@id=1]/@server").Value);
+        Assert.Equal(".", doc.SelectSingleNode("/root/tmServer/config[@id=2]/@server").Value);
+        Assert.Equal("TMS", doc.SelectSingleNode("/root/tmServer/config[@id=2]/@pipe").Value);
+    }
+
+    private class StatusForm : Form, IMainFormBaseService
+    {
+        public readonly List<string> Shown = new List<string>();
+        public bool Stopping;
+        Form IMainFormBaseService.MainForm { get { return this; } }
+        public bool InStopping { get { return Stopping; } }
+        public void ShowStatus(string pValue) { Shown.Add(pValue); }
+    }
+
+    [Fact]
+    public void StatusSpan_ShowsItsTextThenClearsIt_NothingWhileStopping()
+    {
+        mShell = new AppShellWF();
+        mShell.StatusBarService = new StatusBarService();
+        using (var form = new StatusForm())
+        {
+            mShell.MainFormBaseService = form;
+            var handle = form.Handle;
+            using (StatusBarFns.NewSpan("working"))
+                StatusBarFns.Update("step");
+            form.Stopping = true;
+            StatusBarFns.Update("late");
+            for (int i = 0; i < 20; i++)
+                Application.DoEvents();
+
+            Assert.Equal(new[] { "working", "step", "" }, form.Shown);
+        }
+    }
+}

@@ -121,11 +121,11 @@ public class LibraryJobsTests : IDisposable
 
     private class StatusForm : Form, IMainFormBaseService
     {
-        public readonly List<string> Shown = new List<string>();
+        public readonly List<string> Statuses = new List<string>();
         public bool Stopping;
         Form IMainFormBaseService.MainForm { get { return this; } }
         public bool InStopping { get { return Stopping; } }
-        public void ShowStatus(string pValue) { Shown.Add(pValue); }
+        public void ShowStatus(string pValue) { Statuses.Add(pValue); }
     }
 
     [Fact]
@@ -144,7 +144,7 @@ public class LibraryJobsTests : IDisposable
             for (int i = 0; i < 20; i++)
                 Application.DoEvents();
 
-            Assert.Equal(new[] { "working", "step", "" }, form.Shown);
+            Assert.Equal(new[] { "working", "step", "" }, form.Statuses);
         }
     }
 }

@@ -32,6 +32,11 @@ public class TmCommanderTests
         return text;
     }
 
+    private DataGridView Grid(string pName)
+    {
+        return (DataGridView)P.Form.Controls.Find(pName, true)[0];
+    }
+
     private static short Server(short ch, short rtu, short point, short? command = null)
     {
         var connection = new TmsConnection { Pipe = "TMS" };
@@ -193,6 +198,13 @@ public class TmCommanderTests
             Assert.StartsWith(Path.Combine(P.Shell.AppSettings.IsDummy ? "LogDummy" : "Log", ""), files[0].Substring(ProgramFixture.BaseDir.Length));
             Assert.Equal(lines, File.ReadAllLines(files[0]));
 
+            // The next job's streams take the place of the first job's in the grid.
+            P.NewJob();
+            var next = P.RunJob(3);
+            object[] shown = null;
+            P.Ui(() => shown = Grid("_JobStreamsDataGridView").Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem).ToArray());
+            Assert.Equal(next.Streams.Cast<object>(), shown);
+
         }
         finally
         {
@@ -305,6 +317,12 @@ public class TmCommanderTests
     [Fact]
     public void ChangeGraphic_UnsafeAllOnButtonSwitchesOffItemsOn()
     {
+        // The current queue and item lie beyond the new graphic's one queue and its two items.
+        P.Ui(() =>
+        {
+            Grid("_MainDataGridView").CurrentCell = Grid("_MainDataGridView").Rows[1].Cells[1];
+            Grid("itemsGridView").CurrentCell = Grid("itemsGridView").Rows[2].Cells[0];
+        });
         P.Ui(() => { ProgramFixture.AnswerGraphicChoice(1); P.Shell.UICommandService.TryExecute(UICommandNames.TRY_CHANGE_GRAPHIC); });
         try
         {
@@ -329,6 +347,25 @@ public class TmCommanderTests
         }
         Assert.Equal(1, P.Shell.Graphic.Id);
         Assert.Equal(3, P.Shell.RestrCollection.Count);
+    }
+
+    [Fact]
+    public void QueueChoice_ShowsTheChosenQueueItems()
+    {
+        string title = null;
+        object[] items = null;
+        P.Ui(() =>
+        {
+            var queues = Grid("_MainDataGridView");
+            var itemsGrid = Grid("itemsGridView");
+            queues.CurrentCell = queues.Rows[0].Cells[1];
+            itemsGrid.CurrentCell = itemsGrid.Rows[2].Cells[0];
+            queues.CurrentCell = queues.Rows[2].Cells[1];
+            title = P.Form.Controls.Find("itemsGroupBox", true)[0].Text;
+            items = itemsGrid.Rows.Cast<DataGridViewRow>().Select(r => r.DataBoundItem).ToArray();
+        });
+        Assert.Equal(P.Queue(3).FullName, title);
+        Assert.Equal(P.Queue(3).Items.Cast<object>(), items);
     }
 
     private List<Restr> Queues(params int[] pNums)

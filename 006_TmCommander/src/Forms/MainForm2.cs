@@ -128,6 +128,8 @@ namespace TmCommander.Forms
 			if (restr != null)
 			{
 				itemsGroupBox.Text = restr.FullName;
+				// Mono's grid moves to the old position in the new list, which may be shorter.
+				itemsBindingSource.Position = 0;
 				itemsBindingSource.DataSource = restr.Items;
 			}
 			else
@@ -175,7 +177,8 @@ namespace TmCommander.Forms
 
 		void IMainFormService.ChangeGraphicBegin()
 		{
-
+			// The new graphic may have fewer queues than the current row's number.
+			_MainCollectionBindingSource.Position = 0;
 		}
 
 		void IMainFormService.ChangeGraphicEnd()
@@ -234,6 +237,8 @@ namespace TmCommander.Forms
 			_JobCoreBindingSource.Add(job.Core);
 			job.Core.PropertyChanged += (s, pe) => ReadBoundValues(_JobStartValueTextBox, _JobDescentTextBox, _JobDescentInPercTextBox);
 
+			// Mono does not follow the parent's new core, so the streams are bound again.
+			_JobStreamCollectionBindingSource.DataSource = null;
 			_JobStreamCollectionBindingSource.DataMember = "Streams";
 			_JobStreamCollectionBindingSource.DataSource = _JobCoreBindingSource;
 

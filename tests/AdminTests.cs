@@ -136,6 +136,7 @@ public class AdminTests
         var before = new XmlDocument();
         before.Load(CommonFns.ConfigFileFullName);
         var after = new XmlDocument();
+        string shown = null;
         WithAdmin(form =>
         {
             P.Ui(() =>
@@ -150,6 +151,15 @@ public class AdminTests
                         grid.EditingControl.Text = edit.Item4;
                     }
                     ((Button)dlg.Controls["_SaveButton"]).PerformClick();
+
+                    // Queue 3, then graphic 2: the current item and queue lie beyond the new lists.
+                    foreach (var pick in new[] { Tuple.Create("_ItemsGridView", 2), Tuple.Create("_QueuesGridView", 2), Tuple.Create("_GraphicsGridView", 1) })
+                    {
+                        var grid = (DataGridView)dlg.Controls[pick.Item1];
+                        grid.CurrentCell = grid.Rows[pick.Item2].Cells[0];
+                    }
+                    var items = (DataGridView)dlg.Controls["_ItemsGridView"];
+                    shown = ((DataGridView)dlg.Controls["_QueuesGridView"]).Rows.Count + " queue, " + items.Rows.Count + " items from " + items.Rows[0].Cells[0].FormattedValue;
                     return true;
                 });
                 ((Button)form.Controls.Find("_EditConfButton", true)[0]).PerformClick();
@@ -158,6 +168,7 @@ public class AdminTests
             after.Load(CommonFns.ConfigFileFullName);
         });
 
+        Assert.Equal("1 queue, 2 items from 1 : 1 : 1", shown);
         Func<XmlDocument, string, string> at = (doc, xpath) => doc.SelectSingleNode(xpath).Value;
         Assert.Equal("РЭС Новый", at(after, "/root/graphics/graphic[@id=1]/queues/queue[2]/@name1"));
         Assert.Equal("2", at(after, "/root/graphics/graphic[@id=1]/queues/queue[2]/item[1]/@thread"));

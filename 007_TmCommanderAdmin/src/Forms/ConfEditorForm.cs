@@ -48,6 +48,10 @@ public class ConfEditorForm : Form {
         mItemsSource.DataSource = mQueuesSource;
         mItemsSource.DataMember = "Items";
         mItemsSource.AllowNew = false;
+        // Mono keeps a grid's old position for the next graphic's queues or the next queue's
+        // items, which may be fewer, so the position goes back to the first row first.
+        mGraphicsSource.CurrentChanged += delegate { mQueuesSource.Position = 0; };
+        mQueuesSource.CurrentChanged += delegate { mItemsSource.Position = 0; };
         _GraphicsGridView.DataSource = mGraphicsSource;
         _QueuesGridView.DataSource = mQueuesSource;
         _ItemsGridView.DataSource = mItemsSource;

@@ -22,12 +22,14 @@ public class FrameworkTests : IDisposable
     {
         File.WriteAllText(CommonFns.SettingsFileFullName,
             "<root><debugMode>1</debugMode><tmConnection connstring='old' user='u1'/>" +
+            "<textEditor>{codebase}" + Path.DirectorySeparatorChar + "ed.exe</textEditor>" +
             "<tmCommander isDummy='1' isOldUi='0'/></root>");
         var settings = new AppSettings();
         settings.LoadSettings();
         Assert.True(settings.DebugMode);
         Assert.True(settings.IsDummy);
         Assert.False(settings.IsOldUi);
+        Assert.Equal(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ed.exe"), settings.TextEditor);
 
         settings.TmsConnectionString = "TMS";
         settings.CfsUserName = "operator";
@@ -60,7 +62,7 @@ public class FrameworkTests : IDisposable
     {
         var doc = new XmlDocument();
         doc.LoadXml(
-            "<root><tmServer configId='2'>" +
+            "<root><xmlEditor>{codebase}" + Path.DirectorySeparatorChar + "xed.exe</xmlEditor><tmServer configId='2'>" +
             "<config id='1' server='s1' pipe='p1'/><config id='2' server='s2' pipe='p2'/></tmServer>" +
             "<targetDb configId='" + targetDbConfigId + "'>" +
             "<config id='7' usesLoginForm='1' UserId='sa'><connection>Data Source=db7</connection></config></targetDb>" +
@@ -83,6 +85,7 @@ public class FrameworkTests : IDisposable
         Assert.True(settings.UsesLoginForm);
         Assert.Equal("sa", settings.UserId);
         Assert.Equal("Notepad.exe", settings.TextEditor);
+        Assert.Equal(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "xed.exe"), settings.XmlEditor);
 
         string template;
         Assert.True(settings.GetSqlTemplate("q1", out template));

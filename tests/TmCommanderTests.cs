@@ -260,6 +260,14 @@ public class TmCommanderTests
             Assert.Equal("Конфигурация не подписана", message());
             Assert.Null(P.Shell.Job.Core);
 
+            // A signature made with a key that the file carries itself is not trusted.
+            var keyLocation = CommonFns.PublicKeyLocation;
+            CommonFns.PublicKeyLocation = PublicKeyLocation.ConfigFile;
+            CommonFns.SignConfig();
+            CommonFns.PublicKeyLocation = keyLocation;
+            P.Ui(() => { ProgramFixture.AnswerGraphicChoice(0); P.Shell.LoadConf(); });
+            Assert.False(P.Shell.IsConfSigned);
+
             CommonFns.SignConfig();
             P.Ui(() => { ProgramFixture.AnswerGraphicChoice(0); P.Shell.LoadConf(); });
             Assert.True(P.Shell.IsConfSigned);

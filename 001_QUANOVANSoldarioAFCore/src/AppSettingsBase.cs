@@ -133,9 +133,9 @@ namespace QUANOVAN.Soldario.AF.Core {
 					// Blank text counts as missing so the default editor applies.
 					if (lText.Trim() == "") lText = null;
 					else if (lText.IndexOf("{codebase}", StringComparison.Ordinal) != -1) {
-						// The marker is removed, and the rest is joined to the application folder,
-						// e.g. "{codebase}tools\ed.exe" becomes BaseDirectory + "tools\ed.exe".
-						lText = lText.Replace("{codebase}", null);
+						// The marker and a leading separator are removed, and the rest is joined to the
+						// application folder, e.g. "{codebase}\tools\ed.exe" becomes BaseDirectory + "tools\ed.exe".
+						lText = lText.Replace("{codebase}", null).TrimStart('\\', '/');
 						lText = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, lText);
 					}
 				}
@@ -149,7 +149,7 @@ namespace QUANOVAN.Soldario.AF.Core {
 				if (lText != null) {
 					if (lText.Trim() == "") lText = null;
 					else if (lText.IndexOf("{codebase}", StringComparison.Ordinal) != -1) {
-						lText = lText.Replace("{codebase}", null);
+						lText = lText.Replace("{codebase}", null).TrimStart('\\', '/');
 						lText = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, lText);
 					}
 				}

@@ -74,7 +74,7 @@ namespace QUANOVAN.TmCommander.Common
                     {
                         if (s.IndexOf("{codebase}", StringComparison.Ordinal) != -1)
                         {
-                            s = s.Replace("{codebase}", null);
+                            s = s.Replace("{codebase}", null).TrimStart('\\', '/');
                             s = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, s);
                         }
                     }
@@ -96,7 +96,7 @@ namespace QUANOVAN.TmCommander.Common
                     {
                         if (s.IndexOf("{codebase}", StringComparison.Ordinal) != -1)
                         {
-                            s = s.Replace("{codebase}", null);
+                            s = s.Replace("{codebase}", null).TrimStart('\\', '/');
                             s = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, s);
                         }
                     }
@@ -292,6 +292,6 @@ namespace QUANOVAN.TmCommander.Common
         }
 
 
-        private static PublicKeyLocation msPublicKeyLocation = PublicKeyLocation.ConfigFile;
+        private static PublicKeyLocation msPublicKeyLocation = PublicKeyLocation.SystemStore;
     }
 }

@@ -5,6 +5,7 @@ using System.Windows.Forms;
 using System.Xml;
 using QUANOVAN.Soldario.AF.Core;
 using QUANOVAN.Soldario.AF.WinForms;
+using QUANOVAN.Soldario.WinForms.Splash;
 using Xunit;
 
 /// <summary>
@@ -117,6 +118,25 @@ public class LibraryJobsTests : IDisposable
         Assert.Equal("a", doc.SelectSingleNode("/root/tmServer/config[@id=1]/@server").Value);
         Assert.Equal(".", doc.SelectSingleNode("/root/tmServer/config[@id=2]/@server").Value);
         Assert.Equal("TMS", doc.SelectSingleNode("/root/tmServer/config[@id=2]/@pipe").Value);
+    }
+
+    [Fact]
+    public void Splash_ShownAgainAfterItsFadeOut_FadesIn()
+    {
+        var formField = typeof(SplashController).GetField("_form", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        using (var splash = new SplashController())
+        {
+            splash.ShowForm();
+            splash.CloseForm(null);
+            ProgramFixture.WaitFor(() => formField.GetValue(splash) == null);
+
+            splash.ShowForm();
+            System.Threading.Thread.Sleep(500);
+            var form = (Form)formField.GetValue(splash);
+            Assert.NotNull(form);
+            Assert.True(form.Opacity > 0);
+            splash.CloseForm(null);
+        }
     }
 
     private class StatusForm : Form, IMainFormBaseService

@@ -60,15 +60,15 @@ namespace QUANOVAN.Soldario.WinForms {
         Rectangle buttonAdjustment = BorderWidths(advancedBorderStyle);
         buttonArea.X += buttonAdjustment.X;
         buttonArea.Y += buttonAdjustment.Y;
-        buttonArea.Height -= buttonAdjustment.Height;
-        buttonArea.Width -= buttonAdjustment.Width;
+        buttonArea.Height -= buttonAdjustment.Y + buttonAdjustment.Height;
+        buttonArea.Width -= buttonAdjustment.X + buttonAdjustment.Width;
 
         // Draw the disabled button.
         ButtonRenderer.DrawButton(graphics, buttonArea, PushButtonState.Disabled);
 
         // Draw the disabled button text.
-        if (FormattedValue is string)
-          TextRenderer.DrawText(graphics, (string)FormattedValue,
+        if (formattedValue is string)
+          TextRenderer.DrawText(graphics, (string)formattedValue,
             DataGridView.Font, buttonArea, SystemColors.GrayText);
       }
       else

@@ -196,6 +196,7 @@ namespace QUANOVAN.Soldario.WinForms
             // ShowDialog blocks the caller until Continue sets DialogResult or the window is
             // closed.
             lForm.ShowDialog();
+            lForm.Dispose();
         }
 
 

@@ -118,9 +118,9 @@ namespace QUANOVAN.Soldario.WinForms.Splash
 						methodInvoker();
 				}
 
-				// Both fields turn negative, so the timer fades the form out. With 0.2 per 100 ms
+				// The step turns negative, so the timer fades the form out. With 0.2 per 100 ms
 				// tick, a fully opaque form is gone in about 0.5 s.
-				_currOpacityIncrement = _opacityIncrement = -_opacityDecrement;
+				_currOpacityIncrement = -_opacityDecrement;
 			}
 		}
 

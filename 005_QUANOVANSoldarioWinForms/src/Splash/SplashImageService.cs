@@ -43,6 +43,7 @@ namespace QUANOVAN.Soldario.WinForms.Splash {
             stream.Dispose();
 
             Bitmap bmp = new Bitmap(img);
+            img.Dispose();
             bmp.MakeTransparent(Color.White);
             _images[index] = bmp;
             return bmp;

@@ -358,6 +358,51 @@ public class TmCommanderTests
     }
 
     [Fact]
+    public void EmptyQueues_JobEndsAndMonitorGoesOn()
+    {
+        // Graphic 3 has a queue still without items beside one with an item; graphic 4 has no items at all.
+        File.WriteAllText(CommonFns.ConfigFileFullName, File.ReadAllText(CommonFns.ConfigFileFullName).Replace("</graphics>",
+            "<graphic id='3' title='С пустой очередью' measure='МВт'><queues>" +
+            "<queue num='1' name1='a' name2='b'><item thread='1' commandAddress='2 1 1' powerAddress='2 2 1' /></queue>" +
+            "<queue num='2' name1='c' name2='d' /></queues></graphic>" +
+            "<graphic id='4' title='Пустой' measure='МВт'><queues><queue num='1' name1='a' name2='b' /></queues></graphic></graphics>"));
+        P.SetDummy(true);
+        try
+        {
+            P.Ui(() => { ProgramFixture.AnswerGraphicChoice(0); P.Shell.LoadConf(); });
+            P.Ui(() => { ProgramFixture.AnswerGraphicChoice(2); P.Shell.UICommandService.TryExecute(UICommandNames.TRY_CHANGE_GRAPHIC); });
+            var core = P.RunJob(1, 2);
+            Assert.Equal(JobResult.Success, core.Items.Single().JobResult);
+            P.NewJob();
+
+            P.Ui(() => { ProgramFixture.AnswerGraphicChoice(3); P.Shell.UICommandService.TryExecute(UICommandNames.TRY_CHANGE_GRAPHIC); });
+            Assert.Equal(4, P.Shell.Graphic.Id);
+            P.Ui(() => P.Shell.Monitor.Power = null);
+            ProgramFixture.WaitFor(() => P.Shell.Monitor.Power.HasValue);
+        }
+        finally
+        {
+            P.SetDummy(false);
+            ProgramFixture.RestoreSamples();
+            P.Ui(() => { ProgramFixture.AnswerGraphicChoice(0); P.Shell.LoadConf(); });
+            P.Ui(() => { ProgramFixture.AnswerGraphicChoice(0); P.Shell.UICommandService.TryExecute(UICommandNames.TRY_CHANGE_GRAPHIC); });
+        }
+        Assert.Equal(1, P.Shell.Graphic.Id);
+    }
+
+    [Fact]
+    public void JobItem_DisposedWithoutStop_NoLongerFollowsItsItem()
+    {
+        var item = P.Item("2 : 1 : 1");
+        var jobItem = new JobItem(item, 1, 1, 1);
+        jobItem.Start();
+        jobItem.Dispose();
+        item.WriteValues(ObjectState.Off, null);
+        Assert.Equal(JobResult.Undefined, jobItem.JobResult);
+        ProgramFixture.WaitFor(() => item.ObjectState == ObjectState.On);
+    }
+
+    [Fact]
     public void QueueChoice_ShowsTheChosenQueueItems()
     {
         string title = null;

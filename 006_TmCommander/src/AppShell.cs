@@ -174,9 +174,8 @@ namespace TmCommander
             }
 
             _confDoc = new XmlDocument();
-            // The stream is disposed only on success; a Load exception leaves the file open.
-            _confDoc.Load(stream);
-            stream.Dispose();
+            using (stream)
+                _confDoc.Load(stream);
             LoadConfCore();
 
             mIsConfSigned = CommonFns.VerifyConfig();

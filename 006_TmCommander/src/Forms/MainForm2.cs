@@ -24,6 +24,7 @@ namespace TmCommander.Forms
 		DataGridViewTextBoxColumn _gridColumnName1;
 		DataGridViewTextBoxColumn _gridColumnName2;
 		DataGridViewTextBoxColumn _gridColumnPower;
+		Font _boldFont;
 
 		public MainForm2()
 		{
@@ -53,6 +54,7 @@ namespace TmCommander.Forms
 
 			Graphics g = this.CreateGraphics();
 			float dpiX = g.DpiX;
+			g.Dispose();
 			mShell.DpiX = dpiX;
 
 			// The warning strip shows only while the configuration is unsigned.
@@ -618,7 +620,7 @@ namespace TmCommander.Forms
 					if (progressStage == ProcessStage.Finished)
 						foreColor = Color.Red;
 					else
-						e.CellStyle.Font = new System.Drawing.Font(e.CellStyle.Font, FontStyle.Bold);
+						e.CellStyle.Font = _boldFont ?? (_boldFont = new System.Drawing.Font(e.CellStyle.Font, FontStyle.Bold));
 				}
 			}
 			else if (columnName.Equals("FailedItemCount"))

@@ -151,6 +151,7 @@ namespace TmCommander.Model
 
         public void Dispose()
         {
+            if (mCore != null) mCore.Dispose();
         }
 
         #endregion
@@ -168,7 +169,7 @@ namespace TmCommander.Model
                 ControlFns.BeginInvoke(AppShell.Instance.MainForm, new Action<string>(NotifyPropertyChangedImpl), pPropName);
         }
         private void NotifyPropertyChangedImpl(string pPropName) {
-            PropertyChanged(this, new PropertyChangedEventArgs(pPropName));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(pPropName));
         }
         #endregion
     }

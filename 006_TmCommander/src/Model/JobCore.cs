@@ -54,10 +54,11 @@ namespace TmCommander.Model
 
             foreach(Restr restr in pRestrList)
                 {
-                    // steps stays null outside ManySeparated. Streams are then looked up in
-                    // mStreams and shared across lists by stream number.
+                    // steps stays null outside ManySeparated, and for a list without items, which
+                    // gets no step. Streams are then looked up in mStreams and shared across lists
+                    // by stream number.
                     JobStreamCollection steps = null;
-                    if (_threadUsage == ThreadUsage.ManySeparated)
+                    if (_threadUsage == ThreadUsage.ManySeparated && restr.Items.Count > 0)
                     {
                         var step = new JobStep();
                         _steps.Add(step);
@@ -192,7 +193,7 @@ namespace TmCommander.Model
         {
             if (mProcessStage == ProcessStage.StartReady)
             {
-                mProcessStage = ProcessStage.Executing;
+                ProcessStage = ProcessStage.Executing;
 
                 // If the monitor has no reading, StartPower stays 0 and the descent figures are
                 // never computed.
@@ -415,7 +416,7 @@ namespace TmCommander.Model
                ControlFns.BeginInvoke(AppShell.Instance.MainForm, new Action<string>(NotifyPropertyChangedImpl), pPropName);
         }
         private void NotifyPropertyChangedImpl(string pPropName) {
-            PropertyChanged(this, new PropertyChangedEventArgs(pPropName));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(pPropName));
         }
 
         #endregion

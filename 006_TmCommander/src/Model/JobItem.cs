@@ -198,11 +198,12 @@ namespace TmCommander.Model
         #region Реализация IDisposable
         public void Dispose()
         {
-            // Only the PropertyChanged handler is removed here. Stop does nothing once mRestrItem
-            // is null, so it must run before Dispose for the state handler to be detached.
+            // Both handlers are removed here, so a job disposed without Stop is not kept alive by
+            // the restriction item.
             if (mRestrItem != null)
             {
                 mRestrItem.PropertyChanged -= mRestrItem_PropertyChanged;
+                mRestrItem.ObjectStateChanged -= mRestrItem_ObjectStateChanged;
                 mRestrItem = null;
             }
         }

@@ -224,7 +224,7 @@ namespace TmCommander.Model
 
         private void NotifyPropertyChangedImpl(string pPropName)
         {
-            PropertyChanged(this, new PropertyChangedEventArgs(pPropName));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(pPropName));
         }
 
         private void OnProcessDone()

@@ -131,7 +131,7 @@ namespace TmCommander.Model
         
         private void NotifyPropertyChangedImpl(string pPropName)
         {
-            PropertyChanged(this, new PropertyChangedEventArgs(pPropName));
+            PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(pPropName));
         }
     }
 }

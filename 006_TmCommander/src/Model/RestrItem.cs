@@ -142,7 +142,7 @@ namespace TmCommander.Model
             {
                 if (_power != value)
                 {
-                    _power = value;
+                    lock (mSyncRoot) _power = value;
                     NotifyPropertyChanged("Power");
                 }
             }

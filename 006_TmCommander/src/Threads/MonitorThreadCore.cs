@@ -308,7 +308,8 @@ namespace TmCommander.Threads
         {
             string smessage;
 
-            // Assumes OnStart found at least one item; with none, the TS arrays stay null.
+            // With no items OnStart leaves the TS arrays null, and there is nothing to read.
+            if (this.mTagIdArray_TS == null) return;
             Int16 tscount = (Int16)this.mTagIdArray_TS.Length;
             UInt32 mask = 0;
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
 using System.Xml;
@@ -101,6 +102,68 @@ public class LibraryJobsTests : IDisposable
         {
         }
         Assert.Equal(2, service.Lines.Count);
+    }
+
+    [Fact]
+    public void Trace_WorkerAddsWhileTheWindowSortsAndLeavesActiveMode_GridFollows()
+    {
+        var service = NewTraceService(false);
+        var message = TypeDescriptor.GetProperties(typeof(TraceLine))["Message"];
+        int rows = -1;
+        Exception error = null;
+        System.Threading.Thread worker = null;
+        var ui = new System.Threading.Thread(() =>
+        {
+            using (var form = new StatusForm())
+            {
+                // The grid is shown once the worker has ended: a painted grid reads the lines without the lock.
+                var grid = new DataGridView { Visible = false, Dock = DockStyle.Fill, AllowUserToAddRows = false, DataSource = service.Lines };
+                form.Controls.Add(grid);
+                mShell.MainFormBaseService = form;
+                service.ActiveMode = true;
+                worker = new System.Threading.Thread(() =>
+                {
+                    for (int i = 0; i < 300; i++)
+                    {
+                        TraceFns.AddWarning("w" + i);
+                        System.Threading.Thread.Sleep(1);
+                    }
+                });
+                // The window sorts the lines on every tick while the worker adds them.
+                var timer = new Timer { Interval = 1 };
+                timer.Tick += (s, e) =>
+                {
+                    try
+                    {
+                        ((IBindingList)service.Lines).ApplySort(message, ListSortDirection.Ascending);
+                        if (worker.IsAlive) return;
+                        timer.Stop();
+                        grid.Visible = true;
+                        TraceFns.AddError("error");
+                        // Active mode ends once the grid has taken the new line.
+                        form.BeginInvoke((MethodInvoker)(() =>
+                        {
+                            service.ActiveMode = false;
+                            form.BeginInvoke((MethodInvoker)(() => { rows = grid.Rows.Count; form.Close(); }));
+                        }));
+                    }
+                    catch (Exception ex)
+                    {
+                        error = ex;
+                        form.Close();
+                    }
+                };
+                form.Shown += (s, e) => { worker.Start(); timer.Start(); };
+                Application.Run(form);
+            }
+        }) { IsBackground = true };
+        ui.SetApartmentState(System.Threading.ApartmentState.STA);
+        ui.Start();
+        Assert.True(ui.Join(20000));
+        worker.Join();
+        Assert.Null(error);
+        Assert.Equal(new[] { "error" }, Messages(service));
+        Assert.Equal(1, rows);
     }
 
     [Fact]

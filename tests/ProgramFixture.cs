@@ -54,6 +54,9 @@ public class ProgramFixture : IDisposable
     public void Dispose()
     {
         Ui(() => Form.Close());
+        // The program ends with its window; the message loops of later tests raise no more of its idle passes.
+        foreach (var target in new object[] { Shell, Form })
+            Application.Idle -= (EventHandler)Delegate.CreateDelegate(typeof(EventHandler), target, "OnIdle");
         SetCurrentShell(null);
     }
 

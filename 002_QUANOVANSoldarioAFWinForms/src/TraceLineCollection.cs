@@ -72,6 +72,7 @@ namespace QUANOVAN.Soldario.AF.WinForms
 				{
 					mLockEvents = false;
 				}
+				OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
 			}
 		}
 		
@@ -79,8 +80,8 @@ namespace QUANOVAN.Soldario.AF.WinForms
 		{
 			lock(SyncRoot)
 			{
-				// Change events are suppressed during bulk removal, so bound views are not
-				// refreshed by this call.
+				// Change events are suppressed during bulk removal, and one Reset afterwards
+				// refreshes bound views.
 				mLockEvents = true;
 				try
 				{
@@ -95,14 +96,16 @@ namespace QUANOVAN.Soldario.AF.WinForms
 				{
 					mLockEvents = false;
 				}
+				OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
 			}
 		}
 		
 		protected override void OnListChanged(ListChangedEventArgs e)
 		{
-			// 削除処理時にマルチスレッドをロックするためメインスレッドと同期を取る
+			// The change is posted to the main thread without waiting, since the caller may hold the
+			// lock that the main thread waits for; posted changes arrive in order.
 			if (!mLockEvents && AppShellWF.Instance.MainForm != null && !AppShellWF.Instance.MainFormBaseService.InStopping)
-				ControlFns.Invoke<ListChangedEventArgs>(AppShellWF.Instance.MainForm, new Action<ListChangedEventArgs>(base.OnListChanged), e);
+				ControlFns.BeginInvoke<ListChangedEventArgs>(AppShellWF.Instance.MainForm, new Action<ListChangedEventArgs>(base.OnListChanged), e);
 		}
 		
 		
@@ -114,14 +117,14 @@ namespace QUANOVAN.Soldario.AF.WinForms
 		
 		protected override void ApplySortCore(System.ComponentModel.PropertyDescriptor pProp, System.ComponentModel.ListSortDirection pDirection)
 		{
-			var lItems = new List<TraceLine>(Items);
-			// Reversing before sorting lets equal keys come out newest first, since List.Sort is
-			// not stable.
-			lItems.Reverse();
-			lItems.Sort(GetComparer(pProp, pDirection));
-			
 			lock(SyncRoot)
 			{
+				var lItems = new List<TraceLine>(Items);
+				// Reversing before sorting lets equal keys come out newest first, since List.Sort
+				// is not stable.
+				lItems.Reverse();
+				lItems.Sort(GetComparer(pProp, pDirection));
+				
 				for (int i=0; i < Count; i++)
 					SetItem(i, lItems[i]);
 			}

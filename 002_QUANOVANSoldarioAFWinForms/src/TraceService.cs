@@ -50,9 +50,9 @@ namespace QUANOVAN.Soldario.AF.WinForms
 			if (pSpec.ActiveModeOnly && !mActiveMode)
 				return false;
 			
-			// The number is taken outside the lock, so concurrent callers can be numbered in a
-			// different order than they are added.
-			pLine = new TraceLine(++mLineNum, pSpec);
+			// The number is taken atomically outside the lock, so concurrent callers get distinct
+			// numbers but can be numbered in a different order than they are added.
+			pLine = new TraceLine(System.Threading.Interlocked.Increment(ref mLineNum), pSpec);
 			
 			lock(mSyncRoot)
 			{

@@ -109,8 +109,8 @@ namespace QUANOVAN.Soldario.AF.Core {
 			XmlDocument lDoc = new XmlDocument();
 			// No resolver, so external DTDs and entities are never fetched while parsing.
 			lDoc.XmlResolver = null;
-			lDoc.Load(lInput);
-			lInput.Dispose();
+			using (lInput)
+				lDoc.Load(lInput);
 
 			// Values already read are overwritten only where the document has them, except the
 			// editors, which always get a default.
@@ -251,8 +251,8 @@ namespace QUANOVAN.Soldario.AF.Core {
 				throw new Exception("_AF.xml Open ERROR");
 			XmlDocument lDoc = new XmlDocument();
 			lDoc.XmlResolver = null;
-			lDoc.Load(lInput);
-			lInput.Dispose();
+			using (lInput)
+				lDoc.Load(lInput);
 			
 			return lDoc;
 		}

@@ -46,6 +46,7 @@ namespace TmCommanderAdmin {
         public void Dispose() {
             if (mProcess != null) {
                 if (!mProcess.HasExited) mProcess.Kill();
+                mProcess.Dispose();
                 mProcess = null;
             }
         }

@@ -370,9 +370,9 @@ namespace QUANOVAN.Soldario.TmsClient.Wraps
             TmCommandReturnCode tmCmdrc;
             try
             {
-                // Return codes without a matching enum member throw here, and those map to
-                // Error_UNKNOWN.
+                // Return codes without a matching enum member map to Error_UNKNOWN.
                 tmCmdrc = (TmCommandReturnCode)Enum.Parse(typeof(TmCommandReturnCode), ret.ToString(), true);
+                if (!Enum.IsDefined(typeof(TmCommandReturnCode), tmCmdrc)) tmCmdrc = TmCommandReturnCode.Error_UNKNOWN;
             }
             catch
             {

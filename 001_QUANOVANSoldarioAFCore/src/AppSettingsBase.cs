@@ -134,7 +134,8 @@ namespace QUANOVAN.Soldario.AF.Core {
 					if (lText.Trim() == "") lText = null;
 					else if (lText.IndexOf("{codebase}", StringComparison.Ordinal) != -1) {
 						// The marker and a leading separator are removed, and the rest is joined to the
-						// application folder, e.g. "{codebase}\tools\ed.exe" becomes BaseDirectory + "tools\ed.exe".
+						// application folder: "{codebase}\tools\ed.exe" becomes BaseDirectory +
+						// "tools\ed.exe".
 						lText = lText.Replace("{codebase}", null).TrimStart('\\', '/');
 						lText = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, lText);
 					}

@@ -3,7 +3,7 @@
  * its library can be had here, so this small library answers the calls the project's jobs make,
  * from an in-process table of points. It is not the product's library and not its protocol.
  *
- * Built by 003_QUANOVANSoldarioTmsClient's project as libtmconn.so beside the programs, where
+ * Built by QUANOVAN.Soldario.TmsClient's project as libtmconn.so beside the programs, where
  * Mono finds it for DllImport("tmconn.dll"):
  *     gcc -shared -fPIC -O2 -o libtmconn.so tmconn.c -lpthread -ldl
  *

@@ -164,12 +164,12 @@ namespace QUANOVAN.Soldario.AF.Core {
 				// The server and pipe stay unchanged when no config id matches.
 				lXmlNode = pDoc.SelectSingleNode("/root/tmServer");
 				if (lXmlNode != null) {
-					int lTmsTaskConfigId = XmlFns.ReadAttribute<int>(lXmlNode, "configId");
+					int lConfigId = XmlFns.ReadAttribute<int>(lXmlNode, "configId");
 					XmlNodeList lConfigNodes = lXmlNode.SelectNodes("config");
 					XmlNode lFoundConfigNode = null;
 					foreach (XmlNode lConfigNode in lConfigNodes) {
-						var lTmsTaskconfigId = XmlFns.ReadAttribute<int>(lConfigNode, "id");
-						if (lTmsTaskconfigId == lTmsTaskConfigId) {
+						var lId = XmlFns.ReadAttribute<int>(lConfigNode, "id");
+						if (lId == lConfigId) {
 							lFoundConfigNode = lConfigNode;
 							break;
 						}

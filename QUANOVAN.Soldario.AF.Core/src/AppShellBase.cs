@@ -45,9 +45,9 @@ namespace QUANOVAN.Soldario.AF.Core {
 		}
 
 		public TService FindService<TService>() where TService : class {
-			Object output;
-			if (mServices.TryGetValue(typeof(TService), out output))
-				return (TService)output;
+			Object lService;
+			if (mServices.TryGetValue(typeof(TService), out lService))
+				return (TService)lService;
 			return null;
 		}
 

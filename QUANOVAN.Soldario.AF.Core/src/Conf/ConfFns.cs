@@ -30,8 +30,8 @@ namespace QUANOVAN.Soldario.AF.Core.Conf {
 			if (lStream == null) {
 				// GetCallingAssembly is the assembly that called FindFile.
 				Assembly lAssm = Assembly.GetCallingAssembly();
-				string lName2 = lAssm.GetName().Name;
-				lStream = lAssm.GetManifestResourceStream(lName2 + "." + pFileName);
+				string lAssmName = lAssm.GetName().Name;
+				lStream = lAssm.GetManifestResourceStream(lAssmName + "." + pFileName);
 			}
 			return lStream;
 		}

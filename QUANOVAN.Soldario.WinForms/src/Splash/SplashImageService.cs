@@ -14,20 +14,20 @@ namespace QUANOVAN.Soldario.WinForms.Splash {
         /// </summary>
         private int _imageIndex = -1;
         private Image[] _images = new Image[IMAGE_COUNT];
-        private Image _mem_image;
-        private DateTime _mem_dt;
+        private Image _currentImage;
+        private DateTime _lastSwitchTime;
 
         public Image GetNextImage() {
             // Within 100 ms of the last switch the same frame is returned again. The first call
             // always loads a frame.
-            if (_mem_image != null)
-                if (DateTime.Now.Subtract(_mem_dt).TotalMilliseconds < IMAGE_DELAY)
-                    return _mem_image;
+            if (_currentImage != null)
+                if (DateTime.Now.Subtract(_lastSwitchTime).TotalMilliseconds < IMAGE_DELAY)
+                    return _currentImage;
 
-            _mem_dt = DateTime.Now;
+            _lastSwitchTime = DateTime.Now;
             _imageIndex = (_imageIndex + 1) % IMAGE_COUNT;
-            _mem_image = this.GetImage(_imageIndex);
-            return _mem_image;
+            _currentImage = this.GetImage(_imageIndex);
+            return _currentImage;
         }
         private Image GetImage(int index) {
             Image img = _images[index];

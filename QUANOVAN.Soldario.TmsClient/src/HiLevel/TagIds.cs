@@ -43,14 +43,14 @@ namespace QUANOVAN.Soldario.TmsClient.HiLevel
         public int CompareTo(object pOther)
         {
             // Throws if pOther is not a ShortTagId.
-            var ptr = (ShortTagId)pOther;
-            int p = Part1.CompareTo(ptr.Part1);
+            var other = (ShortTagId)pOther;
+            int p = Part1.CompareTo(other.Part1);
             if (p != 0)
                 return p;
-            p = Part2.CompareTo(ptr.Part2);
+            p = Part2.CompareTo(other.Part2);
             if (p != 0)
                 return p;
-            p = Part3.CompareTo(ptr.Part3);
+            p = Part3.CompareTo(other.Part3);
             return p;
         }
 
@@ -61,9 +61,9 @@ namespace QUANOVAN.Soldario.TmsClient.HiLevel
 
         public static ShortTagId Parse(string pContent)
         {
-            ShortTagId tmp;
-            TryParse(pContent, out tmp);
-            return tmp;
+            ShortTagId tagId;
+            TryParse(pContent, out tagId);
+            return tagId;
         }
 
         public static bool TryParse(string pContent, out ShortTagId pTagId)
@@ -71,9 +71,9 @@ namespace QUANOVAN.Soldario.TmsClient.HiLevel
             // Commas, spaces and colons all separate parts, so "1 : 2 : 3" and "1,2,3" parse
             // alike. Exactly three parts are required; non-numeric parts throw instead of
             // returning false.
-            var hehe = pContent.Trim().Split(new char[] { ',', ' ', ':' }, StringSplitOptions.RemoveEmptyEntries);
-            if (hehe.Length.Equals(3)) {
-                pTagId = new ShortTagId(Convert.ToInt32(hehe[0]), Convert.ToInt32(hehe[1]), Convert.ToInt32(hehe[2]));
+            var parts = pContent.Trim().Split(new char[] { ',', ' ', ':' }, StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length.Equals(3)) {
+                pTagId = new ShortTagId(Convert.ToInt32(parts[0]), Convert.ToInt32(parts[1]), Convert.ToInt32(parts[2]));
                 return true;
             }
             pTagId = Null;

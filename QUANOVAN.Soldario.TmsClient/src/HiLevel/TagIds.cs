@@ -72,7 +72,7 @@ namespace QUANOVAN.Soldario.TmsClient.HiLevel
             // alike. Exactly three parts are required; non-numeric parts throw instead of
             // returning false.
             var parts = pContent.Trim().Split(new char[] { ',', ' ', ':' }, StringSplitOptions.RemoveEmptyEntries);
-            if (parts.Length.Equals(3)) {
+            if (parts.Length == 3) {
                 pTagId = new ShortTagId(Convert.ToInt32(parts[0]), Convert.ToInt32(parts[1]), Convert.ToInt32(parts[2]));
                 return true;
             }

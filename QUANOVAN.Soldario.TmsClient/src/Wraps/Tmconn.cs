@@ -295,8 +295,7 @@ namespace QUANOVAN.Soldario.TmsClient.Wraps
             int minute = Convert.ToInt32(arr[4]);
             int second = Convert.ToInt32(arr[5]);
 
-            var t = new DateTime(year, month, day, hour, minute, second);
-            return t;
+            return new DateTime(year, month, day, hour, minute, second);
         }
 
         public static void StatusByList(int cid, TAdrTm[] adrArray, TStatusPoint[] resultArray, uint unixTime)
@@ -441,7 +440,7 @@ namespace QUANOVAN.Soldario.TmsClient.Wraps
 
             // The native side places a string pointer in pp[0], and it is released with
             // tmcFreeMemory after copying. When the pointer is zero, text stays null.
-            int tmcResult = tmcGetLastErrorText(cid, pp);
+            tmcGetLastErrorText(cid, pp);
             IntPtr p = pp[0];
             if (p == IntPtr.Zero)
                 return;

@@ -274,9 +274,9 @@ namespace QUANOVAN.Soldario.TmsClient.Wraps
         {
             // The native call requires at least 80 characters of space when the structure pointer
             // is null.
-            var pTimeStringSb = new StringBuilder(80);
-            tmcSystemTime(cid, pTimeStringSb, IntPtr.Zero);
-            pTimeString = pTimeStringSb.ToString();
+            var timeStringSb = new StringBuilder(80);
+            tmcSystemTime(cid, timeStringSb, IntPtr.Zero);
+            pTimeString = timeStringSb.ToString();
         }
 
         public static DateTime GetSystemTime(int cid)
@@ -583,17 +583,17 @@ namespace QUANOVAN.Soldario.TmsClient.Wraps
             pIds = null;
 
         	IntPtr buf = pHelper.Ptr1;
-        	var tempInts = new System.Collections.Generic.List<short[]>();
+        	var batches = new System.Collections.Generic.List<short[]>();
             int len;
         	while (true) {
         		len = tmcEnumObjects(cid, (ushort) pObjectType, 255, buf, pTagPart1, pTagPart2, pTagPart3);
         		if (len <= 0) break;
-        		var ints = new short[len];
-        		Marshal.Copy(buf, ints, 0, len);
-        		tempInts.Add(ints);
+        		var ids = new short[len];
+        		Marshal.Copy(buf, ids, 0, len);
+        		batches.Add(ids);
         		// The last id of a batch is taken as the highest, so the next batch starts one
         		// past it. The address part that changes depends on the object type.
-        		int newTagPart = 1 + ints[ints.Length-1];
+        		int newTagPart = 1 + ids[ids.Length-1];
         		switch (pObjectType) {
         			case TmObjectType.TM_CHANNEL:	pTagPart1 = (short)newTagPart; break;
         			case TmObjectType.TM_RTU:		pTagPart2 = (short)newTagPart; break;
@@ -604,13 +604,13 @@ namespace QUANOVAN.Soldario.TmsClient.Wraps
 
             // The batches are concatenated in the order they were received.
             len = 0;
-        	for (int i=0; i<tempInts.Count; i++) len += tempInts[i].Length;
+        	for (int i=0; i<batches.Count; i++) len += batches[i].Length;
             if (len > 0) {
                 pIds = new short[len];
                 int offset = 0;
-                for (int i=0; i<tempInts.Count; i++) {
-                    tempInts[i].CopyTo(pIds, offset);
-                    offset += tempInts[i].Length;
+                for (int i=0; i<batches.Count; i++) {
+                    batches[i].CopyTo(pIds, offset);
+                    offset += batches[i].Length;
                 }
             }
         }

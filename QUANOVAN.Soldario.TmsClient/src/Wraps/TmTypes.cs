@@ -111,24 +111,24 @@ namespace QUANOVAN.Soldario.TmsClient.Wraps
     /// </summary>
     public class MarshalHelper : IDisposable
     {
-        private IntPtr mPtr1;
+        private IntPtr mPtr;
 
         public MarshalHelper(int pSize)
         {
-            mPtr1 = Marshal.AllocCoTaskMem(pSize);
+            mPtr = Marshal.AllocCoTaskMem(pSize);
         }
 
-        public IntPtr Ptr1
+        public IntPtr Ptr
         {
-            get { return mPtr1; }
+            get { return mPtr; }
         }
 
         public void Dispose()
         {
-            if (mPtr1 != IntPtr.Zero)
+            if (mPtr != IntPtr.Zero)
             {
-                Marshal.FreeCoTaskMem(mPtr1);
-                mPtr1 = IntPtr.Zero;
+                Marshal.FreeCoTaskMem(mPtr);
+                mPtr = IntPtr.Zero;
             }
         }
     }

@@ -582,7 +582,7 @@ namespace QUANOVAN.Soldario.TmsClient.Wraps
         {
             pIds = null;
 
-        	IntPtr buf = pHelper.Ptr1;
+        	IntPtr buf = pHelper.Ptr;
         	var batches = new System.Collections.Generic.List<short[]>();
             int len;
         	while (true) {

@@ -619,7 +619,7 @@ namespace QUANOVAN.Soldario.TmsClient.Wraps
         /// Runs the same paging, then drops repeated ids and keeps the first occurrence order. The
         /// Contains check makes this quadratic in the number of ids.
         /// </summary>
-        internal static void EnumTags_Patched(MarshalHelper pHelper, int cid, TmObjectType pObjectType, out short[] pIds, short pTagPart1, short pTagPart2, short pTagPart3)
+        internal static void EnumDistinctTags(MarshalHelper pHelper, int cid, TmObjectType pObjectType, out short[] pIds, short pTagPart1, short pTagPart2, short pTagPart3)
         {
             EnumTags(pHelper, cid, pObjectType, out pIds, pTagPart1, pTagPart2, pTagPart3);
             if (pIds != null) {

@@ -5,7 +5,7 @@ using System.Text;
 namespace QUANOVAN.Soldario.TmsClient.Wraps
 {
     /// <summary>
-    /// Обёртка к внелигибельной библиотеке tmconn.dll
+    /// Обёртка к неуправляемой библиотеке tmconn.dll
     /// </summary>
     public static class Tmconn
     {

@@ -50,7 +50,7 @@ namespace TmCommander.Threads
         private TAdrTm[] mTagIdArray_TIT; // Список идентификаторов (0-я позиция - PowerTagId)
         private TAnalogPoint[] mTagDataArray_TIT; // Список данных
 
-        private int _tick1 = -1;
+        private int _allowanceTick = -1;
 
         public MonitorThreadCore()
         {
@@ -239,17 +239,17 @@ namespace TmCommander.Threads
                     mConnectionService.EnsureConnected();
                 }
 
-                // _tick1 is -1 while allowance is not shown and otherwise alternates 0,1,0,1, so
+                // _allowanceTick is -1 while allowance is not shown and otherwise alternates 0,1,0,1, so
                 // the control script runs only on every second cycle.
                 if (mon.ShowCommandAllowance == false)
                 {
-                    this._tick1 = -1;
+                    this._allowanceTick = -1;
                 }
                 else
                 {
-                    this._tick1++;
+                    this._allowanceTick++;
 
-                    if (this._tick1>1) this._tick1 = 0;
+                    if (this._allowanceTick>1) this._allowanceTick = 0;
                 }
 
 
@@ -333,7 +333,7 @@ namespace TmCommander.Threads
 
                 // The allowance result is cleared on every cycle while tracking is off, whatever
                 // the switch state.
-                if (this._tick1 == -1) // Возможность команды не отслеживается
+                if (this._allowanceTick == -1) // Возможность команды не отслеживается
                 {
                     rit.QrAllowOffKz = AllowanceResult.Undefined;
                 }
@@ -354,7 +354,7 @@ namespace TmCommander.Threads
 
                     // On tick 1 the previous allowance result is kept while the state is still
                     // refreshed to On.
-                    switch (this._tick1)
+                    switch (this._allowanceTick)
                     {
                         case -1: rit.QrAllowOffKz = AllowanceResult.Undefined;
 
@@ -407,10 +407,10 @@ namespace TmCommander.Threads
 
         private void Update_TIT()
         {
-            Int16 pcount = (Int16)this.mTagIdArray_TIT.Length;
+            Int16 titcount = (Int16)this.mTagIdArray_TIT.Length;
             Job ajob;
 
-            if (pcount == 0)
+            if (titcount == 0)
             {
                 ajob = AppShell.Instance.Job;
                 if (ajob != null)
@@ -425,10 +425,10 @@ namespace TmCommander.Threads
             TAnalogPoint[] tpinfos = this.mTagDataArray_TIT;
             TAnalogPoint.Reset(tpinfos);
 
-            Tmconn.tmcAnalogByList(this.mConnectionService.Connection.Cid, pcount,
+            Tmconn.tmcAnalogByList(this.mConnectionService.Connection.Cid, titcount,
                 this.mTagIdArray_TIT, tpinfos, mask, 0);
 
-            for (int i = 0; i < pcount; i++)
+            for (int i = 0; i < titcount; i++)
             {
                 Int16 flags = tpinfos[i].Flags;
                 String smessage;
@@ -461,12 +461,12 @@ namespace TmCommander.Threads
                 }
                 else
                 {
-                    RestrItem ci = this.mTagSlots_TIT[i].RestrItem;
+                    RestrItem rit = this.mTagSlots_TIT[i].RestrItem;
 
                     // When the value is unreliable, QrPower keeps its last good value.
                     if (takevalue)
                     {
-                        ci.QrPower = val;
+                        rit.QrPower = val;
                     }
 
                 } // if
@@ -483,7 +483,7 @@ namespace TmCommander.Threads
             return IsTakeValueCore(pFlags, out pMessage, false);
         }
 
-        private static Boolean IsTakeValueCore(Int16 pFlags, out String pMessage, Boolean pMax)
+        private static Boolean IsTakeValueCore(Int16 pFlags, out String pMessage, Boolean pIsStatus)
         {
             // A flags value of -1 means the point had no data.
             if (pFlags == -1)
@@ -513,7 +513,7 @@ namespace TmCommander.Threads
 
             // Manually set values are rejected only for status points; analog values that were set
             // by hand are still taken.
-            if (pMax)
+            if (pIsStatus)
             {
                 if ((tflags & TagFlags.MANUALLY_SET) != 0)
                 {

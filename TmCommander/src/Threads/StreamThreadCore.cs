@@ -68,7 +68,7 @@ namespace TmCommander.Threads {
         void MainCycle() {
             // Pass 1 sends to all pending items that are on; pass 2 retries the ones that are
             // still undefined and on.
-            for (int AttemptCount = 1; AttemptCount <= 2; AttemptCount++) {
+            for (int lAttempt = 1; lAttempt <= 2; lAttempt++) {
 
                 if (mJobStream.RemainItemCount == 0) {
                     return;
@@ -86,7 +86,7 @@ namespace TmCommander.Threads {
                             return;
                         mJobItemCursor.Go(item);
                         DateTime lStarted = DateTime.Now;
-                        item.AttemptCount = AttemptCount;
+                        item.AttemptCount = lAttempt;
                         item.CommandTime = lStarted;
                         string info = string.Format("{0}\t [ТС:{1}] Отключить, Попытка №{2} [{3}]", DateTime.Now, item.CommandTagId, item.AttemptCount, item.ObjectName);
                         AppShell.Instance.Job.LogContent.AddLine(info);

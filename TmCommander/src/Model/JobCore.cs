@@ -54,15 +54,15 @@ namespace TmCommander.Model
 
             foreach(Restr restr in pRestrList)
                 {
-                    // steps stays null outside ManySeparated, and for a list without items, which
+                    // stepStreams stays null outside ManySeparated, and for a list without items, which
                     // gets no step. Streams are then looked up in mStreams and shared across lists
                     // by stream number.
-                    JobStreamCollection steps = null;
+                    JobStreamCollection stepStreams = null;
                     if (_threadUsage == ThreadUsage.ManySeparated && restr.Items.Count > 0)
                     {
                         var step = new JobStep();
                         _steps.Add(step);
-                        steps = step.StreamCollection;
+                        stepStreams = step.StreamCollection;
                     }
                     
                     foreach (RestrItem restrItem in restr.Items.OrderedList)
@@ -73,14 +73,14 @@ namespace TmCommander.Model
                     
                         // In One mode every item lands in stream 1.
                         int streamNum = (_threadUsage == ThreadUsage.One) ? 1 : restrItem.StreamNum;
-                        JobStream jobStream = (steps ?? mStreams).FindStream(streamNum);
+                        JobStream jobStream = (stepStreams ?? mStreams).FindStream(streamNum);
                         if (jobStream == null)
                         {
                             jobStream = new JobStream(restrNum, streamNum);
                             jobStream.ProcessDone += new EventHandler<EventArgs>(Stream_ProcessDone);
-                            if (steps != null)
+                            if (stepStreams != null)
                             {
-                                steps.Add(jobStream);
+                                stepStreams.Add(jobStream);
                             }
                             // Every stream is also registered in mStreams, so Break and the
                             // counters reach the streams of all steps, including those not yet
@@ -274,15 +274,15 @@ namespace TmCommander.Model
                 // Only items that were attempted and succeeded are listed. The "Disconnected"
                 // heading goes before the first of them, and the total line appears only if any
                 // were listed.
-                bool firstT = false;
+                bool anyListed = false;
                 double sumPower = 0.0;
                 foreach(JobItem item in mItems)
                 {
                     if (item.AttemptCount > 0 && item.JobResult.Equals(JobResult.Success))
                     {
-                        if (!firstT)
+                        if (!anyListed)
                         {
-                            firstT = true;
+                            anyListed = true;
                             mOwner.LogContent.AddLine("");
                             mOwner.LogContent.AddLine("Отключено:");
                         }
@@ -300,7 +300,7 @@ namespace TmCommander.Model
                     }
                 }
 
-                if (firstT) mOwner.LogContent.AddLine(string.Format(
+                if (anyListed) mOwner.LogContent.AddLine(string.Format(
                     "Всего отключено {0:N2} {1}", sumPower, AppShell.Instance.Graphic.Measure));
 
                 // The whole log, including the header written by Job.Run, is written out once per

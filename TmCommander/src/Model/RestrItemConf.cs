@@ -24,7 +24,7 @@ namespace TmCommander.Model
         /// </summary>
         private RestrItemConf(ShortTagId pCommandTagId, ShortTagId pPowerTagId, Double? pPower, Int32 pStreamNum)
         {
-            Int32 simax = AppShell.Instance.AppSettings.StreamNumMax;
+            Int32 streamNumMax = AppShell.Instance.AppSettings.StreamNumMax;
 
             this.mCommandTagId = pCommandTagId;
 
@@ -40,7 +40,7 @@ namespace TmCommander.Model
             this.mStreamNum = pStreamNum;
 
             // A stream number outside 1..StreamNumMax is silently replaced with 1.
-            if (this.mStreamNum < 1 || this.mStreamNum > simax)
+            if (this.mStreamNum < 1 || this.mStreamNum > streamNumMax)
             {
                 this.mStreamNum = 1;
             }

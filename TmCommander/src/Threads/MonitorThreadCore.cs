@@ -256,7 +256,6 @@ namespace TmCommander.Threads
                 // The cycle start is taken after the sleep, so the pause does not drift with the
                 // length of the poll.
                 this.mLastCycleBeginDt = DateTime.Now;
-                DateTime BeginTime = this.mLastCycleBeginDt.Value;
 
                 Update_TS();
 

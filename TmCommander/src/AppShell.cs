@@ -349,7 +349,7 @@ namespace TmCommander
         private void AddUICommands()
         {
             UICommandService.AddCommand(
-                "JOB_NEW",
+                UICommandNames.JOB_NEW,
                 cmd =>
                 {
                     mJob.New();
@@ -359,7 +359,7 @@ namespace TmCommander
                     cmd.Enabled = mJob.IsSubjectOfNew;
                 });
             UICommandService.AddCommand(
-                "JOB_RUN",
+                UICommandNames.JOB_RUN,
                 cmd =>
                 {
                     RunJob();
@@ -369,7 +369,7 @@ namespace TmCommander
                     cmd.Enabled = mJob.IsSubjectOfRun;
                 });
             UICommandService.AddCommand(
-                "JOB_BREAK",
+                UICommandNames.JOB_BREAK,
                 cmd =>
                 {
                     mJob.Break();
@@ -379,7 +379,7 @@ namespace TmCommander
                     cmd.Enabled = mJob.IsSubjectOfBreak;
                 });
             UICommandService.AddCommand(
-                "TRY_CHANGE_GRAPHIC",
+                UICommandNames.TRY_CHANGE_GRAPHIC,
                 cmd =>
                 {
                     TryChangeGraphic();
@@ -391,7 +391,7 @@ namespace TmCommander
                     cmd.Enabled = !mJob.IsJobCreated;
                 });
             UICommandService.AddCommand(
-                "SHOW_ITEMS"
+                UICommandNames.SHOW_ITEMS
                 , cmd =>
                 {
                     ItemsForm.ShowItems();

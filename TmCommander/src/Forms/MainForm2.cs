@@ -917,7 +917,7 @@ namespace TmCommander.Forms
 		{
 			// Run and stop commands finish edits by focusing the stream grid. Every other command
 			// focuses the queue grid.
-			if (pCommand.CommandKey.Equals("JOB_RUN") || pCommand.CommandKey.Equals("JOB_BREAK"))
+			if (pCommand.CommandKey.Equals(UICommandNames.JOB_RUN) || pCommand.CommandKey.Equals(UICommandNames.JOB_BREAK))
 			{
 				FinishOpenEdits(_JobStreamsDataGridView);
 			}

@@ -223,7 +223,6 @@ namespace TmCommander.Forms
 
 		void JobNewFired(object sender, EventArgs e)
 		{
-			Job job = mShell.Job;
 			UpdateJobTools(true);
 			// Removing the core empties the stream grid and the result boxes bound through this
 			// source.

@@ -303,11 +303,11 @@ namespace TmCommander.Forms
             }
             else if (columnName.Equals("CommandButton"))
             {
-                var cell1 = (DataGridViewButtonEhCell)cell;
+                var btnCell = (DataGridViewButtonEhCell)cell;
 
                 // There is no command for an unknown state, so the button is disabled and left
                 // blank.
-                cell1.Enabled = restrItem.ObjectState != ObjectState.Undefined;
+                btnCell.Enabled = restrItem.ObjectState != ObjectState.Undefined;
 
                 switch (restrItem.ObjectState)
                 {
@@ -350,14 +350,14 @@ namespace TmCommander.Forms
             
             if (ReferenceEquals(control, _DataGridView1))
             {
-                var item1 = new ToolStripMenuItem
+                var menuItem = new ToolStripMenuItem
                 {
                     Text = string.Format("[{0}] Проверить условия ТУ", item.CommandTagId)
                 };
                 // The lambda captures the item as of this opening, not whatever is current when
                 // the click happens.
-                item1.Click += (s, ea) => AppShell.Instance.TestObject(item);
-                menu.Items.Add(item1);
+                menuItem.Click += (s, ea) => AppShell.Instance.TestObject(item);
+                menu.Items.Add(menuItem);
             }
             
             // Cancelling when nothing was added keeps an empty strip from appearing, for example

@@ -106,7 +106,7 @@ namespace QUANOVAN.Soldario.AF.WinForms
 			string pMessage,
 			int pVerbosity,
 			bool pDebugModeOnly)
-			: this(pCategory, pMessage, pVerbosity, pDebugModeOnly, (pCategory.Equals(TraceCategory.Error) ?  0 : 1 ) != 0) {}
+			: this(pCategory, pMessage, pVerbosity, pDebugModeOnly, !pCategory.Equals(TraceCategory.Error)) {}
 		public TraceLineSpec(
 			string pMessage,
 			int pVerbosity) : this(TraceCategory.Information, pMessage, pVerbosity, false) {}

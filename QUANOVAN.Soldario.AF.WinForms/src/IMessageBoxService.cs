@@ -12,8 +12,8 @@ namespace QUANOVAN.Soldario.AF.WinForms
     void ShowList(System.Collections.IList pList);
     void ShowDictionary(System.Collections.IDictionary pDictionary);
     /// <summary>
-    /// len1 and len2 are column widths for key and value; negative means left-aligned.
+    /// pKeyWidth and pValueWidth are column widths for key and value; negative means left-aligned.
     /// </summary>
-    void ShowDictionary(System.Collections.IDictionary pDictionary, int len1, int len2);
+    void ShowDictionary(System.Collections.IDictionary pDictionary, int pKeyWidth, int pValueWidth);
   }
 }

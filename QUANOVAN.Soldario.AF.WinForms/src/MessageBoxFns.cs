@@ -41,12 +41,12 @@ namespace QUANOVAN.Soldario.AF.WinForms
 		/// <summary>
 		/// The column widths are passed through unchanged; the default first width is negative.
 		/// </summary>
-		public static void ShowDictionary(IDictionary pDictionary, int len1 = -80, int len2 = 30)
+		public static void ShowDictionary(IDictionary pDictionary, int pKeyWidth = -80, int pValueWidth = 30)
 		{
 			IMessageBoxService lService = AppShellWF.Instance.MessageBoxService;
 			if (lService == null)
 				return;
-			lService.ShowDictionary(pDictionary, len1, len2);
+			lService.ShowDictionary(pDictionary, pKeyWidth, pValueWidth);
 		}
 	}
 }

@@ -84,7 +84,7 @@ namespace QUANOVAN.Soldario.AF.WinForms
       );
     }
 
-    public void ShowDictionary(System.Collections.IDictionary pDictionary, int len1, int len2)
+    public void ShowDictionary(System.Collections.IDictionary pDictionary, int pKeyWidth, int pValueWidth)
     {
       if ( AppShellWF.Instance.MainFormBaseService.InStopping )
         return;
@@ -93,7 +93,7 @@ namespace QUANOVAN.Soldario.AF.WinForms
       (
         AppShellWF.Instance.MainForm,
         new QUANOVAN.Soldario.Util.Action<System.Collections.IDictionary, String, Int32, Int32>(ShowDictionaryImpl),
-        new object[] { pDictionary, null, len1, len2 }
+        new object[] { pDictionary, null, pKeyWidth, pValueWidth }
       );
     }
 
@@ -125,18 +125,18 @@ namespace QUANOVAN.Soldario.AF.WinForms
     /// Builds one line per entry whose key and value are both non-null. Negative widths left-align,
     /// positive right-align: with -80 and 30 the format is "{0,-80} : {1,30}".
     /// </summary>
-    private static void ShowDictionaryImpl(System.Collections.IDictionary pDictionary, string pCaption, int len1 = -80, int len2 = 30)
+    private static void ShowDictionaryImpl(System.Collections.IDictionary pDictionary, string pCaption, int pKeyWidth = -80, int pValueWidth = 30)
     {
       if ( pDictionary == null )
         return;
 
       // Doubled braces stay literal, so only the widths are filled in here.
-      var frStr = String.Format("{{0,{0}}} : {{1,{1}}}", len1, len2);
+      var lineFormat = String.Format("{{0,{0}}} : {{1,{1}}}", pKeyWidth, pValueWidth);
       var strBldr = new System.Text.StringBuilder();
 
       foreach ( System.Collections.DictionaryEntry pair in pDictionary )
         if ( pair.Key != null && pair.Value != null )
-          strBldr.AppendLine(String.Format(frStr, pair.Key, pair.Value));
+          strBldr.AppendLine(String.Format(lineFormat, pair.Key, pair.Value));
       
       System.Windows.Forms.MessageBox.Show(strBldr.ToString(), pCaption ?? ""); 
     }

@@ -22,8 +22,7 @@ namespace QUANOVAN.Soldario.AF.WinForms
 			
 			// The update is posted to the main form with BeginInvoke, so callers on any thread
 			// return without waiting for the status bar to repaint.
-			var f = AppShellWF.Instance.MainForm;
-			ControlFns.BeginInvoke(f, (Action<string>)UpdateImpl, new object[] { pValue });
+			ControlFns.BeginInvoke(AppShellWF.Instance.MainForm, (Action<string>)UpdateImpl, new object[] { pValue });
 		}
 		
 		public StatusSpan NewSpan(string pValue)

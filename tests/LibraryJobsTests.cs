@@ -80,6 +80,35 @@ public class LibraryJobsTests : IDisposable
         var next = TraceFns.AddError("line 701");
         Assert.Equal(new[] { "line 701" }, Messages(service));
         Assert.Equal(701, next.LineNum);
+
+        // A grid bound to the lines shows just the lines kept after the window's own thread filled the list past its limit.
+        service = NewTraceService(false);
+        string[] rows = null;
+        var ui = new System.Threading.Thread(() =>
+        {
+            using (var form = new StatusForm())
+            {
+                var grid = new DataGridView { Dock = DockStyle.Fill, AllowUserToAddRows = false, DataSource = service.Lines };
+                form.Controls.Add(grid);
+                mShell.MainFormBaseService = form;
+                form.Shown += (s, e) =>
+                {
+                    for (int i = 1; i <= 702; i++)
+                        TraceFns.AddError("line " + i);
+                    // Changes posted to the window come before this call.
+                    form.BeginInvoke((MethodInvoker)(() =>
+                    {
+                        rows = grid.Rows.Cast<DataGridViewRow>().Select(r => (string)r.Cells["Message"].Value).ToArray();
+                        form.Close();
+                    }));
+                };
+                Application.Run(form);
+            }
+        }) { IsBackground = true };
+        ui.Start();
+        Assert.True(ui.Join(20000));
+        Assert.Equal(new[] { "line 701", "line 702" }, Messages(service));
+        Assert.Equal(Messages(service), rows);
     }
 
     [Fact]

@@ -102,10 +102,17 @@ namespace QUANOVAN.Soldario.AF.WinForms
 		
 		protected override void OnListChanged(ListChangedEventArgs e)
 		{
-			// The change is posted to the main thread without waiting, since the caller may hold the
-			// lock that the main thread waits for; posted changes arrive in order.
+			// A change made on another thread is posted to the main thread without waiting, since the
+			// caller may hold the lock that the main thread waits for; posted changes arrive in order.
+			// The main thread's own change is raised at once, under the lock, so that bound views
+			// read the lines while no worker changes them.
 			if (!mLockEvents && AppShellWF.Instance.MainForm != null && !AppShellWF.Instance.MainFormBaseService.InStopping)
-				ControlFns.BeginInvoke<ListChangedEventArgs>(AppShellWF.Instance.MainForm, new Action<ListChangedEventArgs>(base.OnListChanged), e);
+			{
+				if (AppShellWF.Instance.MainForm.InvokeRequired)
+					ControlFns.BeginInvoke<ListChangedEventArgs>(AppShellWF.Instance.MainForm, new Action<ListChangedEventArgs>(base.OnListChanged), e);
+				else
+					lock(SyncRoot) base.OnListChanged(e);
+			}
 		}
 		
 		
